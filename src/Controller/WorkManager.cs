@@ -163,8 +163,8 @@ namespace PP_480_Manager.Controller
                 }
             }
 
-            // Polls every second until a PP-480 printer appears; if none of the installer
-            // processes is still running first, the setup counts as cancelled.
+            // Polls every second until a PP-480 printer appears; if the installer has exited and
+            // none of its helper processes is still running first, the setup counts as cancelled.
             while (searchDriver().Count < 1)
             {
                 Process[] processPack = Process.GetProcessesByName("All.tmp");
@@ -175,7 +175,7 @@ namespace PP_480_Manager.Controller
                 Console.WriteLine(processPack.Length.ToString() + "/" + processCj.Length.ToString()
                     + "/" + processPack2.Length.ToString() + "/" + processSetup.Length.ToString());
 
-                if (processPack.Length == 0 && processCj.Length == 0 &&
+                if (ps_setup.HasExited && processPack.Length == 0 && processCj.Length == 0 &&
                    processPack2.Length == 0 && processSetup.Length == 0)
                 {
                     bw_setup.CancelAsync();
