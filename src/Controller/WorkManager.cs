@@ -259,17 +259,19 @@ namespace PP_480_Manager.Controller
 
             try
             {
-                ManagementObjectSearcher MOS = new ManagementObjectSearcher(Query);
-
-                foreach (ManagementObject MO in MOS.Get())
+                using (ManagementObjectSearcher MOS = new ManagementObjectSearcher(Query))
+                using (ManagementObjectCollection MOC = MOS.Get())
                 {
-                    try
+                    foreach (ManagementObject MO in MOC)
                     {
-                        driver.Add(MO);
-                    }
-                    catch (Exception e)
-                    {
-                        Console.WriteLine(e.Message);
+                        try
+                        {
+                            driver.Add(MO);
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine(e.Message);
+                        }
                     }
                 }
             }
