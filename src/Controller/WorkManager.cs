@@ -242,6 +242,10 @@ namespace PP_480_Manager.Controller
                     }
                 }
             }
+            else
+            {
+                MessageBox.Show("드라이버 설치에 실패하였습니다." + Environment.NewLine + e.Error.Message);
+            }
         }
         #endregion
 
