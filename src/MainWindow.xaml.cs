@@ -51,7 +51,7 @@ namespace PP_480_Manager
                 loadingStack = value;
             }
         }
-        public static void LodingStackUp()
+        public static void LoadingStackUp()
         {
             LoadingStack++;
         }

@@ -105,7 +105,7 @@ namespace PP_480_Manager.Controller
                     //설치해야되는 타입인 경우 설치
                     if (!bw_setup.IsBusy)
                     {
-                        MainWindow.LodingStackUp();
+                        MainWindow.LoadingStackUp();
                         MainWindow.load.Visibility = Visibility.Visible;
                         bw_setup.RunWorkerAsync();
                     }
@@ -292,7 +292,7 @@ namespace PP_480_Manager.Controller
             // The uninstaller is started without waiting; the worker below polls for its effect.
             ps_uninstaller.Start();
 
-            MainWindow.LodingStackUp();
+            MainWindow.LoadingStackUp();
             MainWindow.load.Visibility = Visibility.Visible;
             bw_deleter.RunWorkerAsync();
         }
@@ -306,7 +306,7 @@ namespace PP_480_Manager.Controller
             int timeOut = 0;
 
             deletePrinter(searchDriver());
-            deleteDriverPackege();
+            deleteDriverPackage();
 
             while (searchDriver().Count > 0)
             {
@@ -351,7 +351,7 @@ namespace PP_480_Manager.Controller
             }
         }
 
-        private void deleteDriverPackege()
+        private void deleteDriverPackage()
         {
             string[] deleteFile =
             {
@@ -423,11 +423,11 @@ namespace PP_480_Manager.Controller
                 else
                 {
                     // Closes the uninstaller's helper process before setup starts.
-                    Process[] processe = Process.GetProcessesByName("_iu14D2N.tmp");
+                    Process[] processes = Process.GetProcessesByName("_iu14D2N.tmp");
 
                     try
                     {
-                        foreach (Process p in processe)
+                        foreach (Process p in processes)
                         {
                             p.Kill();
                         }
@@ -440,7 +440,7 @@ namespace PP_480_Manager.Controller
                     // the full reinstall.
                     if (!bw_setup.IsBusy)
                     {
-                        MainWindow.LodingStackUp();
+                        MainWindow.LoadingStackUp();
                         MainWindow.load.Visibility = Visibility.Visible;
                         bw_setup.RunWorkerAsync();
                     }
@@ -489,7 +489,7 @@ namespace PP_480_Manager.Controller
         #endregion
 
         #region 프린팅 테스트
-        private void Handle_PrintTest(object sended, RoutedEventArgs e)
+        private void Handle_PrintTest(object sender, RoutedEventArgs e)
         {
             // Needs exactly one PP-480 printer; none or several block the test.
             if (searchDriver().Count != 1)
