@@ -167,16 +167,16 @@ namespace PP_480_Manager.Controller
             // none of its helper processes is still running first, the setup counts as cancelled.
             while (searchDriver().Count < 1)
             {
-                Process[] processPack = Process.GetProcessesByName("All.tmp");
+                Process[] processAll = Process.GetProcessesByName("All.tmp");
                 Process[] processCj = Process.GetProcessesByName("Cj.tmp");
-                Process[] processPack2 = Process.GetProcessesByName("Old.tmp");
+                Process[] processOld = Process.GetProcessesByName("Old.tmp");
                 Process[] processSetup = Process.GetProcessesByName("Beeprt_DriverSetup");
 
-                Console.WriteLine(processPack.Length.ToString() + "/" + processCj.Length.ToString()
-                    + "/" + processPack2.Length.ToString() + "/" + processSetup.Length.ToString());
+                Console.WriteLine(processAll.Length.ToString() + "/" + processCj.Length.ToString()
+                    + "/" + processOld.Length.ToString() + "/" + processSetup.Length.ToString());
 
-                if (ps_setup.HasExited && processPack.Length == 0 && processCj.Length == 0 &&
-                   processPack2.Length == 0 && processSetup.Length == 0)
+                if (ps_setup.HasExited && processAll.Length == 0 && processCj.Length == 0 &&
+                   processOld.Length == 0 && processSetup.Length == 0)
                 {
                     bw_setup.CancelAsync();
                     e.Cancel = true;
@@ -501,13 +501,13 @@ namespace PP_480_Manager.Controller
         }
         private void printTest()
         {
-            string driverKey = Dev.Name;
-            string clinet = "rundll32 printui.dll,PrintUIEntry /k /n \"" + driverKey + "\"";
+            string printerName = Dev.Name;
+            string command = "rundll32 printui.dll,PrintUIEntry /k /n \"" + printerName + "\"";
 
-            // Maps the E and D names to "PP-480 LABEL", the queue name that driverKey holds; the
-            // BT name is kept as it is.
-            clinet = clinet.Replace("480E", "480");
-            clinet = clinet.Replace("480D", "480");
+            // Maps the E and D names to "PP-480 LABEL", the queue name that Dev.driverKey holds;
+            // the BT name is kept as it is.
+            command = command.Replace("480E", "480");
+            command = command.Replace("480D", "480");
 
             Process p = new Process();
 
@@ -523,7 +523,7 @@ namespace PP_480_Manager.Controller
             p.StartInfo = psInfo;
             p.Start();
 
-            p.StandardInput.Write(clinet + Environment.NewLine);
+            p.StandardInput.Write(command + Environment.NewLine);
             p.StandardInput.Close();
             p.WaitForExit();
             p.Close();
