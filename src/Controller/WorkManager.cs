@@ -456,12 +456,11 @@ namespace PP_480_Manager.Controller
         /// </summary>
         private void InitPP480D()
         {
-            string drivername = "PP-480 LABEL";
             string[] cmds = new string[]
             {
-                "rundll32 printui.dll,PrintUIEntry /Xs /n \"" + drivername + "\" Attributes -EnableDevq",
-                "rundll32 printui.dll,PrintUIEntry /Xs /n \"" + drivername + "\" Attributes -DocompleteFirst",
-                "rundll32 printui.dll,PrintUIEntry /Xs /n \"" + drivername + "\" Attributes -KeepPrintedJobs"
+                "rundll32 printui.dll,PrintUIEntry /Xs /n \"" + Dev.driverKey + "\" Attributes -EnableDevq",
+                "rundll32 printui.dll,PrintUIEntry /Xs /n \"" + Dev.driverKey + "\" Attributes -DocompleteFirst",
+                "rundll32 printui.dll,PrintUIEntry /Xs /n \"" + Dev.driverKey + "\" Attributes -KeepPrintedJobs"
             };
 
             Process p = new Process();
