@@ -23,9 +23,7 @@ namespace PP_480_Manager
         public MainWindow()
         {
             InitializeComponent();
-            load = new Grid();
-            // Points the static load at the XAML loading grid; the grid made just above is
-            // discarded.
+            // Points the static load at the XAML loading grid.
             load = loading;
 
             // Has to come after InitializeComponent so the named views exist when the controllers
