@@ -120,7 +120,7 @@ namespace PP_480_Manager.Controller
         {
             ps_setup = new Process();
 
-            System.Console.WriteLine(Directory.GetCurrentDirectory());
+            Console.WriteLine(Directory.GetCurrentDirectory());
             // Installers are resolved against the current directory, so the tool must be started
             // from its own folder.
             ps_setup.StartInfo.WorkingDirectory = Directory.GetCurrentDirectory() + @"\Drivers";
