@@ -3,7 +3,6 @@ using PP_480_Manager.Device;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 
 namespace PP_480_Manager
 {

@@ -3,7 +3,6 @@ using PP_480_Manager.Layout;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 
 namespace PP_480_Manager.Controller
 {

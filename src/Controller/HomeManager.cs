@@ -2,8 +2,6 @@ using PP_480_Manager.Device;
 using PP_480_Manager.Layout;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 namespace PP_480_Manager.Controller
 {
