@@ -7,7 +7,7 @@ namespace PP_480_Manager
     internal static class ClientWindowManager
     {
         private static MainWindow mMainClient;
-        private static ClientSceneManager mClientsceneManager;
+        private static ClientSceneManager mClientSceneManager;
 
         /// <summary>
         /// Must run before ClientSceneManager.Init, because the controllers' Init reads
@@ -16,7 +16,7 @@ namespace PP_480_Manager
         public static void Init(MainWindow window)
         {
             mMainClient = window;
-            mClientsceneManager = new ClientSceneManager();     //윈도우매니저 안에서 신 매니저를 다룬다. => 이 장면 , 신매니저에서 화면을 관리함.
+            mClientSceneManager = new ClientSceneManager();     //윈도우매니저 안에서 신 매니저를 다룬다. => 이 장면 , 신매니저에서 화면을 관리함.
         }
         #region get & set
 
@@ -25,7 +25,7 @@ namespace PP_480_Manager
         /// <summary>
         /// Null until Init has run.
         /// </summary>
-        public static ClientSceneManager ClientSceneManager { get { return mClientsceneManager; } }
+        public static ClientSceneManager ClientSceneManager { get { return mClientSceneManager; } }
 
         #endregion
     }
