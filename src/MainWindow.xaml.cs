@@ -1,5 +1,3 @@
-using PP_480_Manager.Controller;
-using PP_480_Manager.Device;
 using System;
 using System.Windows;
 using System.Windows.Controls;
